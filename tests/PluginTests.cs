@@ -1,0 +1,77 @@
+using System;
+using System.IO;
+using BepInEx;
+using BepInEx.Bootstrap;
+using Xunit;
+
+// Runs the example with the settings file in a temporary folder; one class, as the loader's state is shared.
+public class PluginTests : IDisposable
+{
+    private const string Flamethrower = "Flamethrower (canceled from sprinting)";
+    private readonly string folder = Directory.CreateTempSubdirectory().FullName;
+
+    private string[] Run(string settings, params string[] args)
+    {
+        Paths.ConfigPath = folder;
+        if (settings != null)
+        {
+            File.WriteAllText(Path.Combine(folder, "com.Telmevik.ArtiSkillSwap.cfg"), "[Skills]\n" + settings);
+        }
+        Chainloader.PluginInfos.Clear();
+        StringWriter output = new StringWriter();
+        Console.SetOut(output);
+        Program.Main(args);
+        return output.ToString().Split(Environment.NewLine);
+    }
+
+    public void Dispose()
+    {
+        Directory.Delete(folder, true);
+    }
+
+    [Fact]
+    public void FirstStartWritesTheSettingsAndAnEditedOneActs()
+    {
+        Run(null);
+        string file = File.ReadAllText(Path.Combine(folder, "com.Telmevik.ArtiSkillSwap.cfg"));
+        foreach (string setting in new[] { "Do Not Move Snapfreeze = False", "Do Not Move Ion Surge = False", "Remove Ion Surge = False", "Flamethrower While Sprinting = False", "Secret Config = Enter Code Here", "## Enable to remove Ion Surge completely" })
+        {
+            Assert.Contains(setting, file);
+        }
+        string[] lines = Run(file.Replace("Do Not Move Ion Surge = False", "Do Not Move Ion Surge = true"));
+        Assert.Equal(new[] { "Invalid Config - Cannot have 0 utility skills" }, lines[..1]);
+        Assert.Contains("utility: Snapfreeze", lines);
+    }
+
+    [Fact]
+    public void StandardSwapTradesSnapfreezeAndIonSurge()
+    {
+        string[] lines = Run(null);
+        Assert.Contains("utility: Ion Surge", lines);
+        Assert.Contains("special: " + Flamethrower + ", Snapfreeze", lines);
+    }
+
+    [Fact]
+    public void DoNotMoveSnapfreezeMovesIonSurgeToUtility()
+    {
+        string[] lines = Run("Do Not Move Snapfreeze = true", "special:X2");
+        Assert.Contains("utility: Snapfreeze, Ion Surge", lines);
+        Assert.Contains("special: " + Flamethrower + ", X2", lines);
+    }
+
+    [Fact]
+    public void DoNotMoveIonSurgeMovesSnapfreezeToSpecial()
+    {
+        string[] lines = Run("Do Not Move Ion Surge = true", "utility:Frost Barrier");
+        Assert.Contains("utility: Frost Barrier", lines);
+        Assert.Contains("special: " + Flamethrower + ", Ion Surge, Snapfreeze", lines);
+    }
+
+    [Fact]
+    public void FlamethrowerWhileSprintingWhenNothingMoves()
+    {
+        string[] lines = Run("Flamethrower While Sprinting = true\nDo Not Move Ion Surge = true\nDo Not Move Snapfreeze = true");
+        Assert.Contains("utility: Snapfreeze", lines);
+        Assert.Contains("special: Flamethrower, Ion Surge", lines);
+    }
+}
