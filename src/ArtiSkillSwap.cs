@@ -57,7 +57,7 @@ namespace Telmevik
 
 
             string temp = AEMode.Value;
-
+            bool EruptAvail = false;
 
             if ("pensive".Equals(temp))
             {
@@ -70,7 +70,6 @@ namespace Telmevik
 
                 int primen = primaries.variants.Length;
                 int secen = secondaries.variants.Length;
-                bool EruptAvail = false;
 
                 bool AEPresent = BepInEx.Bootstrap.Chainloader.PluginInfos.ContainsKey("com.Borbo.ArtificerExtended");
                 bool EEPresent = BepInEx.Bootstrap.Chainloader.PluginInfos.ContainsKey("com.Telmevik.EruptionUtil");
@@ -164,7 +163,7 @@ namespace Telmevik
 
                 }
             }
-            else
+            if (!EruptAvail)
             {
 
                 //Freeze Skill/Utility

@@ -8,6 +8,7 @@ using Xunit;
 public class PluginTests : IDisposable
 {
     private const string Flamethrower = "Flamethrower (canceled from sprinting)";
+    private const string SecretMods = "com.Borbo.ArtificerExtended,com.Telmevik.EruptionUtil,primary:P2,primary:P3,primary:P4,secondary:S2,secondary:S3,utility:U1,utility:U2,utility:U3,special:X2";
     private readonly string folder = Directory.CreateTempSubdirectory().FullName;
 
     private string[] Run(string settings, params string[] args)
@@ -73,5 +74,13 @@ public class PluginTests : IDisposable
         string[] lines = Run("Flamethrower While Sprinting = true\nDo Not Move Ion Surge = true\nDo Not Move Snapfreeze = true");
         Assert.Contains("utility: Snapfreeze", lines);
         Assert.Contains("special: Flamethrower, Ion Surge", lines);
+    }
+
+    [Fact]
+    public void SecretCodeWithoutItsModsRevertsToTheStandardSwap()
+    {
+        string[] lines = Run("Secret Config = pensive");
+        Assert.Equal(new[] { "Secret Code Accepted", "Incorrect mods, reverting to standard operation" }, lines[..2]);
+        Assert.Contains("utility: Ion Surge", lines);
     }
 }
