@@ -130,7 +130,7 @@ namespace Telmevik
 
                     if (GroovePresent && secen > 4)
                     {
-                        secondaries.variants[3] = utility.variants[secen - 1];
+                        secondaries.variants[3] = secondaries.variants[secen - 1];
                     }
 
 

@@ -83,4 +83,23 @@ public class PluginTests : IDisposable
         Assert.Equal(new[] { "Secret Code Accepted", "Incorrect mods, reverting to standard operation" }, lines[..2]);
         Assert.Contains("utility: Ion Surge", lines);
     }
+
+    [Fact]
+    public void SecretCodeRearrangesAllFourSlots()
+    {
+        string[] lines = Run("Secret Config = pensive", (SecretMods + ",utility:Eruption").Split(','));
+        Assert.Equal(new[] { "Secret Code Accepted", "primary: Flame Bolt, Plasma Bolt", "secondary: U1, Charged Nano-Bomb, Cast Nano-Spear", "utility: Eruption, Ion Surge, X2", "special: " + Flamethrower + ", S3, Snapfreeze" }, lines[..5]);
+    }
+
+    [Theory]
+    [InlineData("Do Not Move Ion Surge = true", "", "special: " + Flamethrower + ", Ion Surge, Snapfreeze")]
+    [InlineData("Do Not Move Ion Surge = true\nRemove Ion Surge = true", "", "special: " + Flamethrower + ", U2, Snapfreeze")]
+    [InlineData("Remove Ion Surge = true", "", "utility: Eruption, U2, X2")]
+    [InlineData("Remove Ion Surge = true", ",com.Egg.EggsSkills,utility:Egg", "utility: Eruption, Egg, X2")]
+    [InlineData("Do Not Move Snapfreeze = true", "", "utility: Eruption, Ion Surge, Snapfreeze")]
+    [InlineData("", ",com.groovesalad.GroovySkills,secondary:Groove", "secondary: U1, Charged Nano-Bomb, Cast Nano-Spear, Groove")]
+    public void SecretCodeBranches(string settings, string otherMods, string line)
+    {
+        Assert.Contains(line, Run("Secret Config = pensive\n" + settings, (SecretMods + otherMods + ",utility:Eruption").Split(',')));
+    }
 }
