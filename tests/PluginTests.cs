@@ -11,12 +11,14 @@ public class PluginTests : IDisposable
     private const string SecretMods = "com.Borbo.ArtificerExtended,com.Telmevik.EruptionUtil,primary:P2,primary:P3,primary:P4,secondary:S2,secondary:S3,utility:U1,utility:U2,utility:U3,special:X2";
     private readonly string folder = Directory.CreateTempSubdirectory().FullName;
 
+    private string SettingsFile => Path.Combine(folder, "com.Telmevik.ArtiSkillSwap.cfg");
+
     private string[] Run(string settings, params string[] args)
     {
         Paths.ConfigPath = folder;
         if (settings != null)
         {
-            File.WriteAllText(Path.Combine(folder, "com.Telmevik.ArtiSkillSwap.cfg"), "[Skills]\n" + settings);
+            File.WriteAllText(SettingsFile, "[Skills]\n" + settings);
         }
         Chainloader.PluginInfos.Clear();
         StringWriter output = new StringWriter();
@@ -34,13 +36,14 @@ public class PluginTests : IDisposable
     public void FirstStartWritesTheSettingsAndAnEditedOneActs()
     {
         Run(null);
-        string file = File.ReadAllText(Path.Combine(folder, "com.Telmevik.ArtiSkillSwap.cfg"));
+        string file = File.ReadAllText(SettingsFile);
         foreach (string setting in new[] { "Do Not Move Snapfreeze = False", "Do Not Move Ion Surge = False", "Remove Ion Surge = False", "Flamethrower While Sprinting = False", "Secret Config = Enter Code Here", "## Enable to remove Ion Surge completely" })
         {
             Assert.Contains(setting, file);
         }
-        string[] lines = Run(file.Replace("Do Not Move Ion Surge = False", "Do Not Move Ion Surge = true"));
-        Assert.Equal(new[] { "Invalid Config - Cannot have 0 utility skills" }, lines[..1]);
+        File.WriteAllText(SettingsFile, file.Replace("Do Not Move Ion Surge = False", "Do Not Move Ion Surge = true"));
+        string[] lines = Run(null);
+        Assert.Equal("Invalid Config - Cannot have 0 utility skills", lines[0]);
         Assert.Contains("utility: Snapfreeze", lines);
     }
 
