@@ -77,7 +77,7 @@ namespace BepInEx.Configuration
         private readonly string path;
         private readonly Dictionary<string, string> saved = new Dictionary<string, string>();
         private string written = "";
-        private string section;
+        private string writtenSection;
 
         public ConfigFile(string path)
         {
@@ -104,8 +104,8 @@ namespace BepInEx.Configuration
             {
                 entry.Value = (T)Convert.ChangeType(text, typeof(T));
             }
-            written += (section == this.section ? "" : "[" + section + "]\n\n") + "## " + description + "\n# Default value: " + defaultValue + "\n" + key + " = " + entry.Value + "\n\n";
-            this.section = section;
+            written += (section == writtenSection ? "" : "[" + section + "]\n\n") + "## " + description + "\n# Default value: " + defaultValue + "\n" + key + " = " + entry.Value + "\n\n";
+            writtenSection = section;
             Directory.CreateDirectory(Path.GetDirectoryName(path));
             File.WriteAllText(path, written);
             return entry;
