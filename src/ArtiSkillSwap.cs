@@ -3,7 +3,6 @@ using BepInEx.Configuration;
 using RoR2;
 using RoR2.Skills;
 using UnityEngine;
-using System.Runtime.CompilerServices;
 using System;
 namespace Telmevik
 {
@@ -195,7 +194,7 @@ namespace Telmevik
                         Array.Resize<SkillFamily.Variant>(ref special.variants, specen + 1);
                         special.variants[specen] = utility.variants[0];
                         for (int i = uniten; i > 1; i--)
-                        { int n = uniten - i; utility.variants[n] = utility.variants[n + 1]; };
+                        { int n = uniten - i; utility.variants[n] = utility.variants[n + 1]; }
                         Array.Resize<SkillFamily.Variant>(ref utility.variants, uniten - 1);
                     }
                     else Debug.Log("Invalid Config - Cannot have 0 utility skills");
