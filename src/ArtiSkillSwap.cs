@@ -55,10 +55,9 @@ namespace Telmevik
 
 
 
-            string temp = AEMode.Value;
             bool EruptAvail = false;
 
-            if ("pensive".Equals(temp))
+            if ("pensive".Equals(AEMode.Value))
             {
                 Debug.Log("Secret Code Accepted");
                 //Extra Mod check for Art+ Useful Util Skills
