@@ -49,7 +49,7 @@ namespace Telmevik
             SkillFamily special = SL.special.skillFamily;
 
 
-            int uniten = utility.variants.Length;
+            int utilen = utility.variants.Length;
             int specen = special.variants.Length;
             if (FlameSprint) special.variants[0].skillDef.canceledFromSprinting = false;
 
@@ -76,7 +76,7 @@ namespace Telmevik
                 bool GroovePresent = BepInEx.Bootstrap.Chainloader.PluginInfos.ContainsKey("com.groovesalad.GroovySkills");
                 if (EEPresent && AEPresent)
                 {
-                    if (uniten >= 5 && specen >= 3)
+                    if (utilen >= 5 && specen >= 3)
                     {
                         EruptAvail = true;
                     }
@@ -124,7 +124,7 @@ namespace Telmevik
                         special.variants[2] = utility.variants[0];
                     }
 
-                    utility.variants[0] = utility.variants[uniten - 1];
+                    utility.variants[0] = utility.variants[utilen - 1];
 
                     if (GroovePresent && secen > 4)
                     {
@@ -145,12 +145,12 @@ namespace Telmevik
                         utility.variants[rearr] = utility.variants[rearr + 1];
                     }
 
-                    if (FrostSurge) uniten -= 1;
+                    if (FrostSurge) utilen -= 1;
 
                     //Removing Skills
                     Array.Resize<SkillFamily.Variant>(ref primaries.variants, primen - 3);
                     Array.Resize<SkillFamily.Variant>(ref secondaries.variants, secen - 1);
-                    Array.Resize<SkillFamily.Variant>(ref utility.variants, uniten - 2);
+                    Array.Resize<SkillFamily.Variant>(ref utility.variants, utilen - 2);
 
 
 
@@ -175,8 +175,8 @@ namespace Telmevik
                 }
                 if (!IonSpec & FreezeUtil)
                 {
-                    Array.Resize<SkillFamily.Variant>(ref utility.variants, uniten + 1);
-                    utility.variants[uniten] = special.variants[1];
+                    Array.Resize<SkillFamily.Variant>(ref utility.variants, utilen + 1);
+                    utility.variants[utilen] = special.variants[1];
                     if (specen > 2)
                     {
                         for (int i = specen; i > 2; i--)
@@ -188,13 +188,13 @@ namespace Telmevik
                 //Ion Skill/Utility
                 if (IonSpec & !FreezeUtil)
                 {
-                    if (uniten > 1)
+                    if (utilen > 1)
                     {
                         Array.Resize<SkillFamily.Variant>(ref special.variants, specen + 1);
                         special.variants[specen] = utility.variants[0];
-                        for (int i = uniten; i > 1; i--)
-                        { int n = uniten - i; utility.variants[n] = utility.variants[n + 1]; }
-                        Array.Resize<SkillFamily.Variant>(ref utility.variants, uniten - 1);
+                        for (int i = utilen; i > 1; i--)
+                        { int n = utilen - i; utility.variants[n] = utility.variants[n + 1]; }
+                        Array.Resize<SkillFamily.Variant>(ref utility.variants, utilen - 1);
                     }
                     else Debug.Log("Invalid Config - Cannot have 0 utility skills");
 
